@@ -51,8 +51,8 @@ namespace TargetExtensions
                         else
                         {
                             // Without a block SetData, each decoded byte is written one at a time,
-                            // with no cap at v.Size.
-                            for (siz = 0; siz < b.Length; siz++)
+                            // capped at v.Size like the block branch.
+                            for (siz = 0; siz < Math.Min(b.Length, v.Size); siz++)
                                 vmtarget.SetDataByte((UInt32)(v.Address + siz), b[siz]);
                             return b.Length == siz;
                         }

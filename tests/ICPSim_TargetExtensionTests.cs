@@ -82,6 +82,7 @@ public class ICPSim_TargetExtensionTests
 
     [Theory]
     [InlineData(true)]
+    [InlineData(false)]
     public void BlockLongerThanSizeWritesOnlySizeBytesAndFails(bool blockMembers)
     {
         var target = Target(blockMembers);
