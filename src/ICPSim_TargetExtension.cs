@@ -16,7 +16,7 @@ namespace TargetExtensions
         {
             try
             {
-                switch ((CPTypes)(int)CPType.Parse(v.Type))
+                switch (CPType.Parse(v.Type))
                 {
                     case CPTypes.BOOL:
                     case CPTypes.BYTE:
@@ -25,12 +25,12 @@ namespace TargetExtensions
                     // stored as 255.
                     case CPTypes.SINT: vmtarget.SetDataByte(v.Address, (byte)sbyte.Parse(v.Value)); break;
                     case CPTypes.INT: vmtarget.SetDataWord(v.Address, (UInt16)Int16.Parse(v.Value)); break;
-                    case CPTypes.UINT: case CPTypes.WORD: vmtarget.SetDataWord(v.Address, (UInt16)UInt16.Parse(v.Value)); break;
-                    case CPTypes.UDINT: case CPTypes.DWORD: case CPTypes.TIME: case CPTypes.TIME_OF_DAY: case CPTypes.TOD: vmtarget.SetDataDWord(v.Address, (UInt32)UInt32.Parse(v.Value)); break;
+                    case CPTypes.UINT: case CPTypes.WORD: vmtarget.SetDataWord(v.Address, UInt16.Parse(v.Value)); break;
+                    case CPTypes.UDINT: case CPTypes.DWORD: case CPTypes.TIME: case CPTypes.TIME_OF_DAY: case CPTypes.TOD: vmtarget.SetDataDWord(v.Address, UInt32.Parse(v.Value)); break;
                     // DINT and DATE_AND_TIME are parsed as signed and stored as the raw 32-bit
                     // pattern, so "-2" becomes 0xFFFFFFFE.
                     case CPTypes.DINT: case CPTypes.DATE_AND_TIME: vmtarget.SetDataDWord(v.Address, (UInt32)Int32.Parse(v.Value)); break;
-                    case CPTypes.ULINT: case CPTypes.LWORD: case CPTypes.UINT64: vmtarget.SetDataLWord(v.Address, (UInt64)UInt64.Parse(v.Value)); break;
+                    case CPTypes.ULINT: case CPTypes.LWORD: case CPTypes.UINT64: vmtarget.SetDataLWord(v.Address, UInt64.Parse(v.Value)); break;
                     case CPTypes.LINT: vmtarget.SetDataLWord(v.Address, (UInt64)Int64.Parse(v.Value)); break;
                     // The invariant culture makes "1.5" parse the same on every machine locale.
                     case CPTypes.REAL: vmtarget.SetDataReal(v.Address, float.Parse(v.Value, NumberFormatInfo.InvariantInfo)); break;
@@ -78,7 +78,7 @@ namespace TargetExtensions
             NumberDecimalDigits.NumberDecimalDigits = 6;
             try
             {
-                switch ((CPTypes)CPType.Parse(v.Type))
+                switch (CPType.Parse(v.Type))
                 {
                     case CPTypes.BOOL:
                     case CPTypes.BYTE:
