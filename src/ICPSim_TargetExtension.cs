@@ -63,7 +63,6 @@ namespace TargetExtensions
             {
                 return false;
             }
-            finally { }
         }
 
         /// <summary>
