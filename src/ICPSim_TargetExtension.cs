@@ -37,15 +37,14 @@ namespace TargetExtensions
                     case CPTypes.LREAL: vmtarget.SetDataLReal(v.Address, double.Parse(v.Value, NumberFormatInfo.InvariantInfo)); break;
                     default:
                         Byte[] b = Convert.FromBase64String(v.Value);
-                        Type T = vmtarget.GetType();
-                        var M = T.GetMethod("SetData");
+                        var blockSetData = vmtarget.GetType().GetMethod("SetData");
                         int siz;
-                        if (M != null) 
+                        if (blockSetData != null)
                         {
                             // The reflected SetData gets the buffer, the address, a zero offset
                             // and a length capped at v.Size. Decoded data longer than v.Size
                             // writes only part of it and returns false.
-                            siz = (int)M.Invoke(vmtarget, new object[] { b, v.Address, 0u, (UInt32)Math.Min(b.Length, v.Size) });
+                            siz = (int)blockSetData.Invoke(vmtarget, new object[] { b, v.Address, 0u, (UInt32)Math.Min(b.Length, v.Size) });
                             return b.Length == siz;
                         }
                         else
@@ -104,14 +103,13 @@ namespace TargetExtensions
                         // The buffer size comes from v.Size, and the value is returned as Base64
                         // text.
                         Byte[] b = new Byte[v.Size];
-                        Type T = vmtarget.GetType();
-                        var M = T.GetMethod("GetData");
+                        var blockGetData = vmtarget.GetType().GetMethod("GetData");
                         int siz;
-                        if (M != null)
+                        if (blockGetData != null)
                         {
                             // The reflected GetData fills the buffer and returns the byte count.
                             // The result is true only when all v.Size bytes were read.
-                            siz = (int)M.Invoke(vmtarget, new object[] { b, v.Address, (UInt32)v.Size });
+                            siz = (int)blockGetData.Invoke(vmtarget, new object[] { b, v.Address, (UInt32)v.Size });
                             v.Value = Convert.ToBase64String(b);
                             return b.Length == siz;
                         }
