@@ -72,8 +72,8 @@ namespace TargetExtensions
         {
             // A fresh NumberFormatInfo uses '.' as its decimal separator, so REAL text stays
             // locale-independent.
-            NumberFormatInfo NumberDecimalDigits = new NumberFormatInfo();
-            NumberDecimalDigits.NumberDecimalDigits = 6;
+            NumberFormatInfo realFormat = new NumberFormatInfo();
+            realFormat.NumberDecimalDigits = 6;
             try
             {
                 switch (CPType.Parse(v.Type))
@@ -97,7 +97,7 @@ namespace TargetExtensions
                     case CPTypes.LWORD:
                     case CPTypes.UINT64: v.Value = vmtarget.GetDataLWord(v.Address).ToString(); break;
                     case CPTypes.LINT: v.Value = ((long)vmtarget.GetDataLWord(v.Address)).ToString(); break;
-                    case CPTypes.REAL: v.Value = vmtarget.GetDataReal(v.Address).ToString(NumberDecimalDigits); break;
+                    case CPTypes.REAL: v.Value = vmtarget.GetDataReal(v.Address).ToString(realFormat); break;
                     case CPTypes.LREAL: v.Value = vmtarget.GetDataLReal(v.Address).ToString(NumberFormatInfo.InvariantInfo); break;
                     default:
                         // The buffer size comes from v.Size, and the value is returned as Base64
